@@ -32,6 +32,7 @@ public class GameLogic : MonoBehaviour
     {
         _mainCamera = Camera.main;
         IsGameStarted = true;
+        Time.timeScale = 1f;
 
         // Health and coin labels are found by object name; renaming either child leaves its field
         // null and the updates below throw.
